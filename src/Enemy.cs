@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Chases the player, facing it and moving at moveSpeed units per second.
+/// </summary>
+public class Enemy : MonoBehaviour
+{
+    [SerializeField] private float moveSpeed = 5f;
+    private Transform Player;
+    private Rigidbody2D rb;
+    Vector2 movmement;
+
+    // Start is called once before the first execution of Update after the MonoBehaviour is created
+    void Start()
+    {
+        Player = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
+        rb = GetComponent<Rigidbody2D>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        Vector3 movedir = Player.position - transform.position;
+        // Atan2 gives the facing angle in degrees; for a player straight above, that is 90.
+        float angle = Mathf.Atan2(movedir.y, movedir.x) * Mathf.Rad2Deg;
+        rb.rotation = angle;
+        // Normalized so distance to the player does not change speed.
+        movedir.Normalize();
+        movmement = movedir;
+    }
+
+    private void FixedUpdate()
+    {
+        moveEnemy(movmement);
+    }
+
+    void moveEnemy(Vector2 direction)
+    {
+        // MovePosition from FixedUpdate keeps the movement in step with physics.
+        rb.MovePosition((Vector2)transform.position + (direction * moveSpeed * Time.deltaTime));
+    }
+}
