@@ -34,10 +34,7 @@ namespace UnityEngine.InputSystem
     {
         readonly object _value;
 
-        public InputValue(object value)
-        {
-            _value = value;
-        }
+        public InputValue(object value) => _value = value;
 
         public bool isPressed => Get<float>() >= 0.5f;
 

@@ -203,10 +203,7 @@ namespace UnityEngine
         public Vector2 linearVelocity;
         Vector2? _moveTo;
 
-        public float rotation
-        {
-            set => transform.rotation = Quaternion.Euler(0f, 0f, value);
-        }
+        public float rotation { set => transform.rotation = Quaternion.Euler(0f, 0f, value); }
 
         public void MovePosition(Vector2 position) => _moveTo = position;
 
@@ -260,14 +257,9 @@ namespace UnityEngine
 
     public struct Vector2
     {
-        public float x;
-        public float y;
+        public float x, y;
 
-        public Vector2(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-        }
+        public Vector2(float x, float y) => (this.x, this.y) = (x, y);
 
         public Vector2 normalized => ((Vector3)this).normalized;
 
@@ -281,24 +273,14 @@ namespace UnityEngine
 
     public struct Vector3
     {
-        public float x;
-        public float y;
-        public float z;
+        public float x, y, z;
 
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
+        public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => magnitude > 1e-5f ? this * (1f / magnitude) : new Vector3();
 
-        public void Normalize()
-        {
-            this = normalized;
-        }
+        public void Normalize() => this = normalized;
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);

@@ -130,6 +130,7 @@ public class GameTests
         Engine.Run(0.3f);
         Assert.DoesNotContain(enemy, Engine.Objects);
         Assert.Equal("150", Score);
+        Assert.Equal(0.2f, PowerFill.fillAmount, 0.001f);
         Assert.False(ComboText.enabled);
     }
 
@@ -160,6 +161,7 @@ public class GameTests
         Place(Enemy2Prefab, 0f, 5f);
         GameObject enemy3 = Place(Enemy3Prefab, 5f, 0f);
         Engine.Run(2.1f);
+        Assert.Empty(All<Bullet3>());
         Rigidbody2D aimed = All<EnemyBulletScript>().Single().GetComponent<Rigidbody2D>();
         Assert.True(((Vector3)aimed.linearVelocity + aimed.transform.position.normalized * 3f).magnitude < 0.01f);
         Engine.Run(1f);
