@@ -1,4 +1,4 @@
-// The host: does Unity's part for  It hands typed input to the player as PlayerInput
+// The host: does Unity's part for SampleScene. It hands typed input to the player as PlayerInput
 // does, lets game time pass and prints one line of what the screen shows after each command.
 using System;
 using System.Globalization;
@@ -15,7 +15,7 @@ public static class Program
 
     public static void Main()
     {
-        SampleScene.Register();
+        Register();
         SceneManager.LoadScene("SampleScene");
         Engine.Run(Engine.Step);
         Console.WriteLine(Screen());
