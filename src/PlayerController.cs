@@ -63,6 +63,7 @@ public class PlayerController : MonoBehaviour
         if (sprint.isPressed)
         {
             Shoot();
+            timer = 0;
             canmove = true;
         }
         if (!sprint.isPressed)
@@ -146,6 +147,13 @@ public class PlayerController : MonoBehaviour
             invulnerable = true;
             StartCoroutine((DamageDelay()));
             health.Damage(1);
+        }
+    }
+    private void OnTriggerStay2D(Collider2D collision)
+    {
+        if (collision.gameObject.layer == 8)
+        {
+            OnTriggerEnter2D(collision);
         }
     }
     IEnumerator DamageDelay()

@@ -74,7 +74,7 @@ namespace UnityEngine
 
         static void Send(string message)
         {
-            foreach (MonoBehaviour script in Live<MonoBehaviour>().Where(_started.Contains).ToList())
+            foreach (MonoBehaviour script in Live<MonoBehaviour>().Where(_started.Contains))
             {
                 // Checked at each call, as an earlier script may have turned this one off.
                 if (script.enabled && script.gameObject.activeInHierarchy)
@@ -85,8 +85,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves the bodies, then sends OnTriggerEnter2D to both sides of every pair of colliders
-        /// that began to overlap.
+        /// Moves the bodies, then sends OnTriggerEnter2D, or OnTriggerStay2D after that, to both
+        /// sides of every overlapping pair of colliders.
         /// </summary>
         static void Physics()
         {
@@ -107,21 +107,22 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach ((Collider2D a, Collider2D b) in touching.Where(pair => !_touching.Contains(pair)).ToList())
+            foreach ((Collider2D a, Collider2D b) in touching)
             {
-                Trigger(a, b);
-                Trigger(b, a);
+                string message = _touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
+                Trigger(a, b, message);
+                Trigger(b, a, message);
             }
             _touching = touching;
         }
 
-        static void Trigger(Collider2D self, Collider2D other)
+        static void Trigger(Collider2D self, Collider2D other, string message)
         {
             foreach (MonoBehaviour script in self.gameObject.components.OfType<MonoBehaviour>().ToList())
             {
                 if (script.enabled && self.gameObject.activeInHierarchy && other.gameObject.activeInHierarchy)
                 {
-                    script.Call("OnTriggerEnter2D", other);
+                    script.Call(message, other);
                 }
             }
         }

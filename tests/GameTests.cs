@@ -237,6 +237,7 @@ public class GameTests
         Engine.Run(1.9f);
         Assert.Equal(2, LivesShown);
         Engine.Run(0.2f);
+        Assert.Equal(1, LivesShown);
         Place(Enemy3Prefab, -0.5f, 0f);
         Engine.Run(0.1f);
         Assert.Equal(1, LivesShown);
