@@ -88,7 +88,7 @@ public class PlayerController : MonoBehaviour
         float angle = Mathf.Atan2(mousePos.y - transform.position.y, mousePos.x - transform.position.x) * Mathf.Rad2Deg - 90f;
         transform.localRotation = Quaternion.Euler(0, 0, angle);
 
-        if (canmove == true)
+        if (canmove)
         {
            
             timer += Time.deltaTime;
@@ -119,7 +119,7 @@ public class PlayerController : MonoBehaviour
     private void FixedUpdate()
     {
         // Normalizing stops diagonal input from moving faster than _moveSpeed.
-        _rb.linearVelocity = new Vector2(_moveDirection.x, _moveDirection.y).normalized * _moveSpeed;
+        _rb.linearVelocity = _moveDirection.normalized * _moveSpeed;
     }
 
     void Shoot()
@@ -137,7 +137,7 @@ public class PlayerController : MonoBehaviour
             // Set before damaging, so overlapping triggers in the same window cannot take more
             // than one life.
             invulnerable = true;
-            StartCoroutine((DamageDelay()));
+            StartCoroutine(DamageDelay());
             health.Damage(1);
             collision.gameObject.SetActive(false);
         }
@@ -145,7 +145,7 @@ public class PlayerController : MonoBehaviour
         {
             if (invulnerable) return;
             invulnerable = true;
-            StartCoroutine((DamageDelay()));
+            StartCoroutine(DamageDelay());
             health.Damage(1);
         }
     }

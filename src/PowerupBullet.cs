@@ -41,7 +41,6 @@ public class PowerupBullet : MonoBehaviour
             player.UpScore(20);
             Destroy(collision.gameObject);
             gameObject.SetActive(false);
-            gameObject.SetActive(false);
         }
     }
 }
