@@ -8,7 +8,7 @@ public class Enemy : MonoBehaviour
     [SerializeField] private float moveSpeed = 5f;
     private Transform Player;
     private Rigidbody2D rb;
-    Vector2 movmement;
+    Vector2 movement;
 
     // Start is called once before the first execution of Update after the MonoBehaviour is created
     void Start()
@@ -26,12 +26,12 @@ public class Enemy : MonoBehaviour
         rb.rotation = angle;
         // Normalized so distance to the player does not change speed.
         movedir.Normalize();
-        movmement = movedir;
+        movement = movedir;
     }
 
     private void FixedUpdate()
     {
-        moveEnemy(movmement);
+        moveEnemy(movement);
     }
 
     void moveEnemy(Vector2 direction)

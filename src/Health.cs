@@ -34,14 +34,14 @@ public class Health : MonoBehaviour
         _current -= damage;
         // Clamp keeps health at exactly 0, which HealthBar compares against.
         _current = Mathf.Clamp(_current, 0f, _max);
-        StartCoroutine(FlashInput());
+        StartCoroutine(FlashVisuals());
     }
 
     /// <summary>
     /// Toggles both visuals numFlashes times; with 6 flashes at 0.1 s that lasts 0.6 s, ending
     /// visible.
     /// </summary>
-    IEnumerator FlashInput()
+    IEnumerator FlashVisuals()
     {
         for (int i = 0; i < numFlashes; i++)
         {

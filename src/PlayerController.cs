@@ -18,7 +18,7 @@ public class PlayerController : MonoBehaviour
     private Rigidbody2D _rb;
     private Vector2 mousePos;
     private Vector2 _moveDirection;
-    bool canmove;
+    bool autofire;
     private TMP_Text score;
     public TMP_Text finalScore;
     int scoreInt;
@@ -44,7 +44,7 @@ public class PlayerController : MonoBehaviour
         scoreInt = 0;
         score.text = scoreInt.ToString();
         _rb = GetComponent<Rigidbody2D>();
-        canmove = false;
+        autofire = false;
         // Resets the pause left by Death when the scene is reloaded.
         Time.timeScale = 1;
         Cursor.visible = false;
@@ -58,17 +58,17 @@ public class PlayerController : MonoBehaviour
     /// <summary>
     /// Fires once on press, then enables autofire in Update until release.
     /// </summary>
-    public void OnAttack(InputValue sprint)
+    public void OnAttack(InputValue inputValue)
     {
-        if (sprint.isPressed)
+        if (inputValue.isPressed)
         {
             Shoot();
             timer = 0;
-            canmove = true;
+            autofire = true;
         }
-        if (!sprint.isPressed)
+        if (!inputValue.isPressed)
         {
-            canmove = false;
+            autofire = false;
         }
     }
 
@@ -80,7 +80,7 @@ public class PlayerController : MonoBehaviour
             UpScore(50);
             comboNum = 0;
             comboarr.Clear();
-            StartCoroutine(ComboDis());
+            StartCoroutine(HideCombo());
         }
 
         mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -88,7 +88,7 @@ public class PlayerController : MonoBehaviour
         float angle = Mathf.Atan2(mousePos.y - transform.position.y, mousePos.x - transform.position.x) * Mathf.Rad2Deg - 90f;
         transform.localRotation = Quaternion.Euler(0, 0, angle);
 
-        if (canmove)
+        if (autofire)
         {
            
             timer += Time.deltaTime;
@@ -180,7 +180,7 @@ public class PlayerController : MonoBehaviour
         Cursor.visible = true;
     }
 
-    IEnumerator ComboDis()
+    IEnumerator HideCombo()
     {
         yield return new WaitForSeconds(1);
         combo.enabled = false;
